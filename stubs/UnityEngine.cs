@@ -52,13 +52,10 @@ public class Component {
     public GameObject gameObject;
     public Transform transform => gameObject.transform;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    internal Component CopyTo(GameObject owner) {
+    internal virtual Component CopyTo(GameObject owner) {
         var copy = (Component)MemberwiseClone();
         copy.gameObject = owner;
         copy.started = false;
-        if (copy is Renderer renderer) {
-            renderer.material = renderer.material.Copy();
-        }
         return copy;
     }
 }
@@ -80,6 +77,11 @@ public class MonoBehaviour : Component {
 
 public class Renderer : Component {
     public Material material = new();
+    internal override Component CopyTo(GameObject owner) {
+        var copy = (Renderer)base.CopyTo(owner);
+        copy.material = material.Copy();
+        return copy;
+    }
 }
 
 public class Material {
